@@ -154,6 +154,58 @@ namespace Installer
                 MessageDisplay("Exception: " + e.Message, MessageBoxButtons.OK);
             }
         }
+        // Windows XP has no Win32_Volume: walk the volumes with the volume functions instead
+        private void Find_XP()
+        {
+            const int BufferSize = 1024;
+            const int VBufferSize = 64;
+            const int FBufferSize = 64;
+            StringBuilder volumeName = new StringBuilder(BufferSize, BufferSize);
+            StringBuilder volume_label = new StringBuilder(VBufferSize, VBufferSize);
+            StringBuilder file_system = new StringBuilder(FBufferSize, FBufferSize);
+            String VolumePathNames = new String('\0', BufferSize);
+            UInt32 ReturnedLength = 0;
+
+            IntPtr VolumeHandle = FindFirstVolume(volumeName, BufferSize);
+            if (VolumeHandle.ToInt32() == INVALID_HANDLE_VALUE)
+            {
+                return;
+            }
+            do
+            {
+                if (GetVolumeInformation(volumeName.ToString(), volume_label, VBufferSize, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, file_system, FBufferSize) != 0)
+                {
+                    if (volume_label.Length != 0)
+                    {
+                        LogFileMessage("Partition: " + volume_label.ToString());
+                    }
+                    if (volume_label.ToString().Equals(m_VolumeLabel, StringComparison.CurrentCultureIgnoreCase))
+                    {
+                        DriveType dt = GetDriveType(volumeName.ToString());
+                        if (((m_UsbInstall) && (dt == DriveType.Removable)) ||
+                            ((!m_UsbInstall) && (dt == DriveType.Fixed)))
+                        {
+                            m_InstallPathVolGuid = volumeName.ToString();
+                            if (GetVolumePathNamesForVolumeNameW(volumeName.ToString(), VolumePathNames, BufferSize, ref ReturnedLength) && (VolumePathNames[0] != '\0'))
+                            {
+                                HPTOOLSVOLPATH = VolumePathNames.Substring(0, VolumePathNames.IndexOf('\0'));
+                                LogFileMessage("Partition: " + volume_label.ToString() + " - Drive Letter");
+                                m_DriveLetterAssigned = true;
+                            }
+                            else
+                            {
+                                // no drive letter - use a temporary mount point
+                                HPTOOLSVOLPATH = "\\" + m_VolumeLabel + "_tempmount\\";
+                                LogFileMessage("Partition: " + volume_label.ToString() + " - no Drive Letter");
+                                m_DriveLetterAssigned = false;
+                            }
+                            break;
+                        }
+                    }
+                }
+            } while (FindNextVolume(VolumeHandle, volumeName, BufferSize));
+            FindVolumeClose(VolumeHandle);
+        }
         public bool CreateInstallPartition()
         {
             UInt64 DiskSize = 0;
