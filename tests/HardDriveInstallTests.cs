@@ -19,13 +19,13 @@ namespace Installer.Tests
         {
             using (Machine machine = Machine.WithSystemDisk(Machine.Mib(100000), 0, 2))
             {
-                machine.AddHpTools("DriveType=3");
-                machine.Set("Win32_Volume/Usb", @"DeviceID=\\?\Volume{00000000-0000-0000-0000-0000000000b1}\", "Label=HP_TOOLS", "DriveType=2", "FileSystem=FAT32");
+                machine.Set("Win32_Volume/Disk1Partition0", @"DeviceID=\\?\Volume{00000000-0000-0000-0000-0000000000b1}\", "Label=HP_TOOLS", "DriveLetter=F:", "DriveType=2", "FileSystem=FAT32");
+                machine.AddHpTools("DriveType=3", "Label=hp_tools");
 
                 Assert.Equal(0, machine.Run("-hdd"));
 
                 AssertSystemDiagsInstalled(machine, @"C:\HP_TOOLS_tempmount\");
-                Assert.Contains("Partition: HP_TOOLS - no Drive Letter", machine.Log);
+                Assert.Contains("Partition: hp_tools - no Drive Letter", machine.Log);
                 Assert.Null(machine.Get("Win32_Volume/HpTools", "MountPoint"));
                 Assert.Null(machine.Get("Win32_Volume/HpTools", "DriveLetter"));
                 Assert.False(Directory.Exists(Path.Combine(machine.Folder, @"C:\HP_TOOLS_tempmount\")));
