@@ -10,11 +10,11 @@
 #include <string.h>
 #include <unistd.h>
 
-#define MAX_VOLUMES 64
+#define MAX_SEARCHES 16
 #define ERROR_FILE_NOT_FOUND 2
 
 static unsigned int LastError;
-static int VolumeSearchNext[16];
+static int VolumeSearchNext[MAX_SEARCHES];
 
 static int IsVolume(const struct dirent *Entry)
 {
@@ -37,10 +37,15 @@ static void FreeVolumes(struct dirent **Volumes, int Count)
     free(Volumes);
 }
 
+static void PropertyPath(char *Path, size_t Size, const char *Volume, const char *Name)
+{
+    snprintf(Path, Size, "Win32_Volume/%s/%s", Volume, Name);
+}
+
 static int ReadProperty(const char *Volume, const char *Name, char *Value, size_t Size)
 {
     char Path[512];
-    snprintf(Path, sizeof(Path), "Win32_Volume/%s/%s", Volume, Name);
+    PropertyPath(Path, sizeof(Path), Volume, Name);
     FILE *File = fopen(Path, "r");
     if (File == NULL)
     {
@@ -59,7 +64,7 @@ static int ReadProperty(const char *Volume, const char *Name, char *Value, size_
 static int WriteProperty(const char *Volume, const char *Name, const char *Value)
 {
     char Path[512];
-    snprintf(Path, sizeof(Path), "Win32_Volume/%s/%s", Volume, Name);
+    PropertyPath(Path, sizeof(Path), Volume, Name);
     FILE *File = fopen(Path, "w");
     if (File == NULL)
     {
@@ -73,7 +78,7 @@ static int WriteProperty(const char *Volume, const char *Name, const char *Value
 static void RemoveProperty(const char *Volume, const char *Name)
 {
     char Path[512];
-    snprintf(Path, sizeof(Path), "Win32_Volume/%s/%s", Volume, Name);
+    PropertyPath(Path, sizeof(Path), Volume, Name);
     unlink(Path);
 }
 
@@ -111,7 +116,7 @@ static int FindVolumeDeviceId(int Index, char *VolumeName, uint32_t BufferLength
 
 intptr_t FindFirstVolume(char *VolumeName, uint32_t BufferLength)
 {
-    for (int Handle = 1; Handle < 16; Handle++)
+    for (int Handle = 1; Handle < MAX_SEARCHES; Handle++)
     {
         if (VolumeSearchNext[Handle] == 0)
         {
@@ -129,7 +134,7 @@ intptr_t FindFirstVolume(char *VolumeName, uint32_t BufferLength)
 
 int FindNextVolume(intptr_t Handle, char *VolumeName, uint32_t BufferLength)
 {
-    if (Handle < 1 || Handle >= 16 || VolumeSearchNext[Handle] == 0 ||
+    if (Handle < 1 || Handle >= MAX_SEARCHES || VolumeSearchNext[Handle] == 0 ||
         !FindVolumeDeviceId(VolumeSearchNext[Handle], VolumeName, BufferLength))
     {
         return 0;
@@ -140,7 +145,7 @@ int FindNextVolume(intptr_t Handle, char *VolumeName, uint32_t BufferLength)
 
 int FindVolumeClose(intptr_t Handle)
 {
-    if (Handle < 1 || Handle >= 16)
+    if (Handle < 1 || Handle >= MAX_SEARCHES)
     {
         return 0;
     }
