@@ -167,7 +167,7 @@ namespace Installer
             UInt32 ReturnedLength = 0;
 
             IntPtr VolumeHandle = FindFirstVolume(volumeName, BufferSize);
-            if (VolumeHandle.ToInt32() == INVALID_HANDLE_VALUE)
+            if (VolumeHandle.ToInt64() == INVALID_HANDLE_VALUE)
             {
                 return;
             }
@@ -325,7 +325,7 @@ namespace Installer
                 StringBuilder file_system = new StringBuilder(FBufferSize, FBufferSize);
 
                 IntPtr VolumeHandle = FindFirstVolume(volumeName, BufferSize);
-                if (VolumeHandle.ToInt32() != INVALID_HANDLE_VALUE)
+                if (VolumeHandle.ToInt64() != INVALID_HANDLE_VALUE)
                 {
                     do
                     {
@@ -457,7 +457,7 @@ namespace Installer
                 System.Diagnostics.Process FormatProcess = new System.Diagnostics.Process();
                 FormatProcess.EnableRaisingEvents = false;
                 FormatProcess.StartInfo.FileName = "format";
-                FormatProcess.StartInfo.Arguments = VolumeLabel + " /FS:FAT32 /V:HP_TOOLS/y";
+                FormatProcess.StartInfo.Arguments = VolumeLabel + " /FS:FAT32 /V:" + m_VolumeLabel + " /y";
                 FormatProcess.Start();
                 FormatProcess.WaitForExit();
                 LogFileMessage("Format returned " + Convert.ToString(FormatProcess.ExitCode));
