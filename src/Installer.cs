@@ -393,7 +393,7 @@ namespace Installer
         private bool CreatePartition(UInt32 /*__in*/ DiskIndex, UInt64 /*__in*/ Offset)
         {
             String ActionScriptFileName;
-            String VolumeLabel;
+            String TempMountPoint;
             Guid guid;
             UInt64 PartitionSize;
 
@@ -402,7 +402,7 @@ namespace Installer
 
             guid = Guid.NewGuid();
             ActionScriptFileName = guid.ToString() + ".tmp";
-            VolumeLabel = "c:\\windows\\MellaDor\\" + Guid.NewGuid().ToString();
+            TempMountPoint = "c:\\windows\\MellaDor\\" + Guid.NewGuid().ToString();
 
 
             if (Environment.OSVersion.Version.Major > 5) // Vista or above
@@ -430,13 +430,13 @@ namespace Installer
             }
             else // XP
             {
-                Directory.CreateDirectory(VolumeLabel);
+                Directory.CreateDirectory(TempMountPoint);
                 
                 // diskpart (assign mount point) command
                 StreamWriter actionScriptFile = new StreamWriter(@"c:\windows\MellaDor\" + ActionScriptFileName);
                 actionScriptFile.WriteLine("Select disk " + DiskIndex.ToString());
                 actionScriptFile.WriteLine("Create partition primary size=" + PartitionSize.ToString());
-                actionScriptFile.WriteLine("Assign mount=" + VolumeLabel);
+                actionScriptFile.WriteLine("Assign mount=" + TempMountPoint);
                 actionScriptFile.WriteLine("exit");
                 actionScriptFile.Close();
 
@@ -457,7 +457,7 @@ namespace Installer
                 System.Diagnostics.Process FormatProcess = new System.Diagnostics.Process();
                 FormatProcess.EnableRaisingEvents = false;
                 FormatProcess.StartInfo.FileName = "format";
-                FormatProcess.StartInfo.Arguments = VolumeLabel + " /FS:FAT32 /V:" + m_VolumeLabel + " /y";
+                FormatProcess.StartInfo.Arguments = TempMountPoint + " /FS:FAT32 /V:" + m_VolumeLabel + " /y";
                 FormatProcess.Start();
                 FormatProcess.WaitForExit();
                 LogFileMessage("Format returned " + Convert.ToString(FormatProcess.ExitCode));
@@ -470,8 +470,8 @@ namespace Installer
                 // diskpart (remove mount point) command
                 actionScriptFile = new StreamWriter(@"c:\windows\MellaDor\" + ActionScriptFileName);
                 actionScriptFile.WriteLine("Select disk " + DiskIndex.ToString());
-                actionScriptFile.WriteLine("Select volume=" + VolumeLabel);
-                actionScriptFile.WriteLine("Remove mount=" + VolumeLabel);
+                actionScriptFile.WriteLine("Select volume=" + TempMountPoint);
+                actionScriptFile.WriteLine("Remove mount=" + TempMountPoint);
                 actionScriptFile.WriteLine("exit");
                 actionScriptFile.Close();
 
@@ -487,7 +487,7 @@ namespace Installer
                     return false;
                 }
                 File.Delete(@"c:\windows\MellaDor\" + ActionScriptFileName);
-                Directory.Delete(VolumeLabel);
+                Directory.Delete(TempMountPoint);
             }
             return true;                                    
         }
