@@ -329,8 +329,7 @@ namespace Installer
                 {
                     do
                     {
-                        Int32 s = GetVolumeInformation(volumeName.ToString(), volume_label, VBufferSize, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, file_system, FBufferSize);
-                        if (s != 0)
+                        if (GetVolumeInformation(volumeName.ToString(), volume_label, VBufferSize, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, file_system, FBufferSize) != 0)
                         {
                             DriveType dt = GetDriveType(volumeName.ToString());
                             if (file_system.ToString() == "FAT" || file_system.ToString() == "FAT32")
@@ -394,14 +393,12 @@ namespace Installer
         {
             String ActionScriptFileName;
             String TempMountPoint;
-            Guid guid;
             UInt64 PartitionSize;
 
             // New partition must be at least this big
             PartitionSize = 2048;
 
-            guid = Guid.NewGuid();
-            ActionScriptFileName = guid.ToString() + ".tmp";
+            ActionScriptFileName = Guid.NewGuid().ToString() + ".tmp";
             TempMountPoint = "c:\\windows\\MellaDor\\" + Guid.NewGuid().ToString();
 
 
