@@ -124,8 +124,8 @@ namespace Installer
                     DriveLetter = (properties["DriveLetter"].Value == null) ? null : properties["DriveLetter"].Value.ToString();
                     if ((PartitionLabel != null) && PartitionLabel.Equals(m_VolumeLabel, StringComparison.CurrentCultureIgnoreCase))
                     {
-                        if (((m_UsbInstall) && (Convert.ToInt32(properties["DriveType"].Value) == Convert.ToInt32(2))) ||
-                            ((!m_UsbInstall) && (Convert.ToInt32(properties["DriveType"].Value) == Convert.ToInt32(3))))
+                        if (((m_UsbInstall) && (Convert.ToInt32(properties["DriveType"].Value) == (int)DriveType.Removable)) ||
+                            ((!m_UsbInstall) && (Convert.ToInt32(properties["DriveType"].Value) == (int)DriveType.Fixed)))
                         {
                             // Check to see if a drive letter is assigned
                             if (DriveLetter == null)
