@@ -658,7 +658,7 @@ namespace Installer
             err = GetLastError();
             if (!rc)
             {
-                LogFileMessage("SetVolumeMountPoint failed.  error " + Convert.ToString((long)err, 10));
+                LogFileMessage("SetVolumeMountPoint failed.  error " + Convert.ToString(err));
             }
             return rc;
         }
