@@ -279,7 +279,7 @@ namespace Installer
         {
             Int32 intDiskIndex = -1;
             Int32 PartitionCount = -1;
-            String intDiskInterfaceType;
+            String DiskInterfaceType;
             ManagementObjectSearcher searcher = new ManagementObjectSearcher("Select * from Win32_DiskDrive");
             ManagementObjectCollection collection = searcher.Get();
             PropertyDataCollection properties;
@@ -288,8 +288,8 @@ namespace Installer
             foreach (ManagementObject obj in collection)
             {
                 properties = obj.Properties;
-                intDiskInterfaceType = properties["InterfaceType"].Value.ToString();
-                if (intDiskInterfaceType.Equals("USB"))
+                DiskInterfaceType = properties["InterfaceType"].Value.ToString();
+                if (DiskInterfaceType.Equals("USB"))
                 {
                     intDiskIndex = Convert.ToInt32(properties["Index"].Value);
                     PartitionCount = Convert.ToInt32(properties["Partitions"].Value);
